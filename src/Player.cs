@@ -124,6 +124,9 @@ public class Player : MonoBehaviour {
 		Vungle.onAdStartedEvent += onAdStartedEvent;
 		Vungle.onAdFinishedEvent += Vungle_onAdFinishedEvent;
 		Vungle.adPlayableEvent += adPlayableEvent;
+		EasyTouch.On_TouchStart += On_TouchStart;
+		EasyTouch.On_TouchDown += On_TouchDown;
+		EasyTouch.On_TouchUp += On_TouchUp;
 
 		addCount = PlayerPrefs.GetInt ("addCount", 0);
 		Debug.Log("addCount "+addCount);
