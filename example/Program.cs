@@ -45,7 +45,7 @@ public static class Program {
 
 	static GameObject Child(string name, Transform parent, params Type[] types){
 		GameObject child = new GameObject (name, types);
-		child.transform.parent = parent;
+		child.transform.SetParent (parent);
 		return child;
 	}
 

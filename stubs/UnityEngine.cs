@@ -67,8 +67,7 @@ namespace UnityEngine {
 		public Vector3 position, localScale = Vector3.one;
 		public Quaternion localRotation, rotation;
 		public List<Transform> children = new List<Transform>();
-		Transform parentTransform;
-		public Transform parent { get { return parentTransform; } set { parentTransform = value; value.children.Add(this); } }
+		public void SetParent(Transform parent){ parent.children.Add(this); }
 		public Transform FindChild(string name){ return children.Find(c => c.name == name); }
 	}
 	public class RectTransform : Transform {}
