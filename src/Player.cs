@@ -329,11 +329,14 @@ public class Player : MonoBehaviour {
 
 	void OnDestroy()
 	{
-		// EasyTouch events are static, so the handlers are removed here to stop a destroyed player
-		// from still receiving them.
+		// EasyTouch and Vungle events are static, so the handlers are removed here to stop a
+		// destroyed player from still receiving them.
 		EasyTouch.On_TouchStart -= On_TouchStart;
 		EasyTouch.On_TouchDown -= On_TouchDown;
 		EasyTouch.On_TouchUp -= On_TouchUp;
+		Vungle.onAdStartedEvent -= onAdStartedEvent;
+		Vungle.onAdFinishedEvent -= Vungle_onAdFinishedEvent;
+		Vungle.adPlayableEvent -= adPlayableEvent;
 
 	}
 
@@ -463,7 +466,8 @@ public class Player : MonoBehaviour {
 
 	public void FreezAll(){
 		freezAll = true;
-		// Each call schedules its own reset, so the earliest pending one clears the flag.
+		// A new freeze drops the pending reset, so it lasts its full ten seconds.
+		CancelInvoke ("DesableFreez");
 		Invoke ("DesableFreez", 10f);
 	}
 

@@ -79,6 +79,7 @@ namespace UnityEngine {
 	public class MonoBehaviour : Behaviour {
 		public static void print(object message){ Debug.Log(message); }
 		public void Invoke(string method, float seconds){ Engine.invokes.Add((Engine.time + seconds, this, method)); }
+		public void CancelInvoke(string method){ Engine.invokes.RemoveAll(i => i.script == this && i.method == method); }
 	}
 
 	public class Animator : Behaviour {}

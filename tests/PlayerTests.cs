@@ -147,6 +147,8 @@ public class PlayerTests {
 
 	[Fact]
 	public void WatchedAdGivesTheBubbleAndSkipEndsTheOffer(){
+		GameObject oldPanel = Program.Load ().rewardPanel;
+		oldPanel.SetActive (true);
 		Player player = Program.Load ();
 		player.rewardPanel.SetActive (true);
 		Player.rewardIsOn = true;
@@ -154,6 +156,7 @@ public class PlayerTests {
 		Assert.True (GameObject.Find ("Parent_Player").transform.FindChild ("bubble").gameObject.activeSelf);
 		Assert.True (Physics2D.GetIgnoreLayerCollision (8, 10) && Physics2D.GetIgnoreLayerCollision (8, 11));
 		Assert.False (player.rewardPanel.activeSelf || Player.rewardIsOn);
+		Assert.True (oldPanel.activeSelf);
 		Player.rewardIsOn = true;
 		player.DontRevive ();
 		Assert.False (Player.rewardIsOn);
