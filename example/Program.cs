@@ -10,9 +10,9 @@ public static class Program {
 		Engine.Send ("OnDestroy");
 		GameObject.all.Clear ();
 		Engine.invokes.Clear ();
-		GameMnager.currentPlayerName = skin;
+		GameManager.currentPlayerName = skin;
 		new GameObject ("Main Camera", typeof(Camera)).tag = "MainCamera";
-		GameObject manager = new GameObject ("GameManager", typeof(GameMnager), typeof(AudioSource), typeof(SoundManager));
+		GameObject manager = new GameObject ("GameManager", typeof(GameManager), typeof(AudioSource), typeof(SoundManager));
 		manager.tag = "GameManager";
 		manager.GetComponent<SoundManager> ().clips = new[] { new AudioClip { name = "CoinCollect" } };
 		Transform parent = new GameObject ("Parent_Player").transform;
@@ -100,9 +100,9 @@ public static class Program {
 			}
 			Vector3 p = player.transform.position;
 			Vector2 v = player.GetComponent<Rigidbody2D> ().velocity;
-			Console.WriteLine ($"t={Engine.time:0.00} pos=({p.x:0.00},{p.y:0.00}) vel=({v.x:0.00},{v.y:0.00}) coins={GameMnager.INSTANCE.coins} dead={Player.isDead}"
+			Console.WriteLine ($"t={Engine.time:0.00} pos=({p.x:0.00},{p.y:0.00}) vel=({v.x:0.00},{v.y:0.00}) coins={GameManager.INSTANCE.coins} dead={Player.isDead}"
 				+ $" start={player.startScreen.gameObject.activeSelf} bubble={GameObject.Find ("Parent_Player").transform.FindChild ("bubble").gameObject.activeSelf}"
-				+ $" reward={player.rewardPanel.activeSelf} flames={player.transform.FindChild (GameMnager.currentPlayerName).FindChild ("Flames").gameObject.activeSelf}"
+				+ $" reward={player.rewardPanel.activeSelf} flames={player.transform.FindChild (GameManager.currentPlayerName).FindChild ("Flames").gameObject.activeSelf}"
 				+ $" freeze={Player.freezAll} btn={Player.currBtn}");
 		}
 		Engine.Send ("OnDestroy");

@@ -188,7 +188,7 @@ public class Player : MonoBehaviour {
 				transform.position = new Vector2 (lBoundary.x, transform.position.y);
 			}
 		}
-		if (!isDead && GameMnager.INSTANCE.PLAYER_READY) {
+		if (!isDead && GameManager.INSTANCE.PLAYER_READY) {
 
 			if (ButtonAxis == "Button_left"
 				|| ButtonAxis == "Button_right") {
@@ -215,7 +215,7 @@ public class Player : MonoBehaviour {
 					// If both inputs are active, the left push is skipped and the right one is
 					// applied instead.
 					if(ButtonAxis != "Button_right") {
-						GameMnager.INSTANCE.IS_CLICKED = true;
+						GameManager.INSTANCE.IS_CLICKED = true;
 						particleSystem.Play ();
 						anim.transform.rotation = Quaternion.Euler (new Vector3 (0.0f, 0.0f, 5.0f));
 						// Velocity is zeroed before each push so every frame's thrust gives the
@@ -227,7 +227,7 @@ public class Player : MonoBehaviour {
 				}
 				if (ButtonAxis == "Button_right" ||rightIn)
 				{
-					GameMnager.INSTANCE.IS_CLICKED = true;
+					GameManager.INSTANCE.IS_CLICKED = true;
 					particleSystem.Play ();
 					anim.transform.rotation = Quaternion.Euler (new Vector3 (0.0f, 0.0f, -5.0f));
 					GetComponent<Rigidbody2D> ().velocity = Vector3.zero;
@@ -248,7 +248,7 @@ public class Player : MonoBehaviour {
 
 		if (collider.transform.tag == "Coin" && !isDead) {
 			SoundManager.Instance.playSfx ("CoinCollect");
-			GameMnager.INSTANCE.IncrementCoin ();
+			GameManager.INSTANCE.IncrementCoin ();
 			starEffect.transform.position = collider.transform.position;
 
 			starEffect.transform.position = collider.transform.position;
@@ -269,7 +269,7 @@ public class Player : MonoBehaviour {
 		GetComponent<AudioSource> ().enabled = false;
 		anim.gameObject.GetComponent<SpriteRenderer> ().sprite = playerImage;
 
-		gameManagerObject.GetComponent<GameMnager> ().die ();
+		gameManagerObject.GetComponent<GameManager> ().die ();
 		touchFlagRight = false;
 		touchFlagLeft = false;
 		PlayerDead ();
@@ -277,7 +277,7 @@ public class Player : MonoBehaviour {
 
 
 	void PlayerDead(){
-		// isDead is set after GameMnager.die() runs and stops wrapping, input and coin pickup.
+		// isDead is set after GameManager.die() runs and stops wrapping, input and coin pickup.
 		isDead = true;
 		particleSystem.Play();
 		anim.gameObject.GetComponent<BoxCollider2D> ().enabled = false;
@@ -300,7 +300,7 @@ public class Player : MonoBehaviour {
 	}
 
 	void On_TouchUp(Gesture gesture){
-		if (!GameMnager.startScreenFlag) {
+		if (!GameManager.startScreenFlag) {
 			if (!isDead) {
 				GetComponent<AudioSource> ().enabled = false;
 
@@ -345,7 +345,7 @@ public class Player : MonoBehaviour {
 		Transform tempTransform;
 		// A child named currentPlayerName, with its own "Flames" child, must exist, or this
 		// throws.
-		tempTransform = transform.FindChild (GameMnager.currentPlayerName);
+		tempTransform = transform.FindChild (GameManager.currentPlayerName);
 		tempTransform.gameObject.SetActive (true);
 		anim = tempTransform.GetComponent<Animator> ();
 		flame = tempTransform.FindChild ("Flames").gameObject;
@@ -371,8 +371,8 @@ public class Player : MonoBehaviour {
 	public void OnButtonPressed (ETCButton button)
 	{
 		print ("Pressed "+button.name);
-		if (!isDead && !GameMnager.startScreenFlag) {
-			GameMnager.INSTANCE.IS_CLICKED = true;
+		if (!isDead && !GameManager.startScreenFlag) {
+			GameManager.INSTANCE.IS_CLICKED = true;
 
 			if (button.name=="RightButton") {
 				
@@ -391,7 +391,7 @@ public class Player : MonoBehaviour {
 
 	public void OnButtonUp (ETCButton button)
 	{
-		if (!GameMnager.startScreenFlag ) {
+		if (!GameManager.startScreenFlag ) {
 			if (button.name=="RightButton") {
 				
 				isTouchRight = true;
@@ -418,8 +418,8 @@ public class Player : MonoBehaviour {
 	}
 
 	public void OnPressedRight(){
-		if (!isDead && !GameMnager.startScreenFlag) {
-			GameMnager.INSTANCE.IS_CLICKED = true;
+		if (!isDead && !GameManager.startScreenFlag) {
+			GameManager.INSTANCE.IS_CLICKED = true;
 
 			isTouchRight = false;
 
@@ -433,8 +433,8 @@ public class Player : MonoBehaviour {
 	}
 
 	public void OnPressedLeft(){
-		if (!isDead && !GameMnager.startScreenFlag) {
-			GameMnager.INSTANCE.IS_CLICKED = true;
+		if (!isDead && !GameManager.startScreenFlag) {
+			GameManager.INSTANCE.IS_CLICKED = true;
 			isTouchLeft = false;
 
 			print (currBtn);

@@ -14,7 +14,7 @@ public class PlayerTests {
 	}
 
 	static GameObject Skin(Player player, string part = null){
-		Transform skin = player.transform.FindChild (GameMnager.currentPlayerName);
+		Transform skin = player.transform.FindChild (GameManager.currentPlayerName);
 		return part == null ? skin.gameObject : skin.FindChild (part).gameObject;
 	}
 
@@ -93,11 +93,11 @@ public class PlayerTests {
 		GameObject coin = new GameObject ("Coin", typeof(BoxCollider2D));
 		coin.tag = "Coin";
 		player.SendMessage ("OnTriggerEnter2D", coin.GetComponent<Collider2D> ());
-		Assert.Equal (1, GameMnager.INSTANCE.coins);
+		Assert.Equal (1, GameManager.INSTANCE.coins);
 		Assert.False (coin.activeSelf);
 		Player.isDead = true;
 		player.SendMessage ("OnTriggerEnter2D", coin.GetComponent<Collider2D> ());
-		Assert.Equal (1, GameMnager.INSTANCE.coins);
+		Assert.Equal (1, GameManager.INSTANCE.coins);
 	}
 
 	[Fact]
@@ -105,7 +105,7 @@ public class PlayerTests {
 		Player player = Program.Load ();
 		player.PlayerPunched ();
 		Assert.True (Player.isDead);
-		Assert.False (GameMnager.INSTANCE.PLAYER_READY);
+		Assert.False (GameManager.INSTANCE.PLAYER_READY);
 		Assert.False (Skin (player).GetComponent<BoxCollider2D> ().enabled);
 		Assert.Equal (1, player.GetComponent<Rigidbody2D> ().gravityScale);
 		player.transform.position = new Vector2 (3, 0);
@@ -127,9 +127,9 @@ public class PlayerTests {
 		Assert.True (player.transform.position.x < 0);
 		player.OnButtonUp (left);
 		Assert.Equal ("RightButton", Player.currBtn);
-		GameMnager.startScreenFlag = true;
+		GameManager.startScreenFlag = true;
 		player.OnButtonPressed (left);
-		GameMnager.startScreenFlag = false;
+		GameManager.startScreenFlag = false;
 		Assert.Equal ("RightButton", Player.currBtn);
 	}
 

@@ -1,8 +1,8 @@
 using UnityEngine;
 
-public class GameMnager : MonoBehaviour {
+public class GameManager : MonoBehaviour {
 
-	public static GameMnager INSTANCE;
+	public static GameManager INSTANCE;
 	public static string currentPlayerName = "Player1";
 	public static bool startScreenFlag;
 
