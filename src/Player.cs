@@ -467,11 +467,11 @@ public class Player : MonoBehaviour {
 	public void FreezAll(){
 		freezAll = true;
 		// A new freeze drops the pending reset, so it lasts its full ten seconds.
-		CancelInvoke ("DesableFreez");
-		Invoke ("DesableFreez", 10f);
+		CancelInvoke ("DisableFreeze");
+		Invoke ("DisableFreeze", 10f);
 	}
 
-	void DesableFreez(){
+	void DisableFreeze(){
 		freezAll = false;
 	}
 
