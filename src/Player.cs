@@ -97,12 +97,11 @@ public class Player : MonoBehaviour {
 	/// Only a fully watched ad grants the bubble. IgnoreLayerCollision changes the physics settings
 	/// for every object on layers 8, 10 and 11, not just this player.
 	/// </summary>
-	void Vungle_onAdFinishedEvent (AdFinishedEventArgs obj2)
+	void Vungle_onAdFinishedEvent (AdFinishedEventArgs args)
 	{
-		if (obj2.IsCompletedView){
+		if (args.IsCompletedView){
 			Debug.Log("gg Vungle Ad Finished");
-			Transform temp=	GameObject.Find ("Parent_Player").transform.FindChild ("bubble");
-			temp.gameObject.SetActive (true);
+			GameObject.Find ("Parent_Player").transform.FindChild ("bubble").gameObject.SetActive (true);
 			Physics2D.IgnoreLayerCollision (8, 11);
 			Physics2D.IgnoreLayerCollision (8, 10);
 			Debug.Log ("here 1");
