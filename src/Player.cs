@@ -249,8 +249,6 @@ public class Player : MonoBehaviour {
 			SoundManager.Instance.playSfx ("CoinCollect");
 			GameManager.INSTANCE.IncrementCoin ();
 			starEffect.transform.position = collider.transform.position;
-
-			starEffect.transform.position = collider.transform.position;
 			starEffect.Play ();
 			// Deactivating the coin stops it from being counted again on a later trigger.
 			collider.gameObject.SetActive(false);
