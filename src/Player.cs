@@ -37,7 +37,7 @@ public class Player : MonoBehaviour {
 
 	bool touchUpFlag;
 
-	bool flag;
+	bool started;
 
 	bool LineCollide;
 	bool left,right;
@@ -150,12 +150,12 @@ public class Player : MonoBehaviour {
 
 		SetPlayer ();
 
-		Vector3 upperCorner = new Vector3 (0.0f,0.0f, 0.0f);
+		Vector3 lowerCorner = new Vector3 (0.0f,0.0f, 0.0f);
 		// Only the x values of these viewport points are used, as the left and right screen edges
 		// for wrapping.
-		lBoundary = Camera.main.ViewportToWorldPoint (upperCorner);
-		upperCorner = new Vector3 (1, 0.0f, 0.0f);
-		rBoundary = Camera.main.ViewportToWorldPoint (upperCorner);
+		lBoundary = Camera.main.ViewportToWorldPoint (lowerCorner);
+		lowerCorner = new Vector3 (1, 0.0f, 0.0f);
+		rBoundary = Camera.main.ViewportToWorldPoint (lowerCorner);
 		gameManagerObject = GameObject.FindGameObjectWithTag ("GameManager");
 
 		if (!gameManagerObject) {
@@ -164,7 +164,7 @@ public class Player : MonoBehaviour {
 		rightIn = false;
 		leftIn = false;
 
-		flag = false;
+		started = false;
 	}
 	void FixedUpdate()
 	{
@@ -192,10 +192,10 @@ public class Player : MonoBehaviour {
 			if (ButtonAxis == "Button_left"
 				|| ButtonAxis == "Button_right") {
 
-				// flag makes the start-screen UI swap happen only on the first press.
-				if (!flag) {
+				// started makes the start-screen UI swap happen only on the first press.
+				if (!started) {
 
-					flag = true;
+					started = true;
 					startScreen.gameObject.SetActive (false);
 					scoreText.gameObject.SetActive (true);
 					coinImage.gameObject.SetActive(true);
